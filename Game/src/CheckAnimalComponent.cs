@@ -32,7 +32,7 @@ namespace Game
         /// explanatory tip stays suppressed.
         /// </summary>
         public bool IsOpen { get; set; }
-        private bool state;
+        private bool armorWorn;
         /// <summary>
         /// Static, so every instance shares the bodies subsystem assigned by the most recent Load.
         /// </summary>
@@ -50,25 +50,24 @@ namespace Game
         {
             // Only the last torso item is tested, so a matching garment counts only when it is the
             // outermost layer.
-            var data = componentPlayer.ComponentClothing.GetClothes(ClothingSlot.Torso);
-            if (data.Count > 0 && ClothingBlock.GetClothingData(Terrain.ExtractData(data[data.Count - 1])).Index == 56)
+            var torsoClothes = componentPlayer.ComponentClothing.GetClothes(ClothingSlot.Torso);
+            if (torsoClothes.Count > 0 && ClothingBlock.GetClothingData(Terrain.ExtractData(torsoClothes[torsoClothes.Count - 1])).Index == 56)
             {
-                state = true;
+                armorWorn = true;
             }
             else
             {
-                state = false;
+                armorWorn = false;
                 // Removing the garment ends invulnerability in the same frame.
                 componentPlayer.ComponentHealth.IsInvulnerable = false;
             }
 
-            if (state)
+            if (armorWorn)
             {
                 position = componentPlayer.ComponentBody.Position;
-                foreach (var i in SubsystemBodies.Bodies)
+                foreach (var body in SubsystemBodies.Bodies)
                 {
-                    var entity = i.Entity;
-                    componentCreature2 = entity.FindComponent<ComponentCreature>();
+                    componentCreature2 = body.Entity.FindComponent<ComponentCreature>();
                     if (componentCreature2 != null)
                     {
                         // Strict comparisons give an open cube of half-width 50: a creature 49.9
@@ -137,7 +136,7 @@ namespace Game
             IdToEntityMap idToEntityMap)
         {
             tip = false;
-            state = false;
+            armorWorn = false;
             // Resets all state so that a reloaded entity starts with the tip unshown and
             // protection off.
             IsEnd = true;
